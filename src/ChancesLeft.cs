@@ -13,7 +13,7 @@ public class ChancesLeft : MonoBehaviour
 
     [SerializeField] private GameObject[] chances;
     [SerializeField] private TMP_Text chancesLeftText;
-    [SerializeField] public EscapeMenu escapeMenu;
+    [SerializeField] public EscapeMenu2 escapeMenu;
 
     void Start()
     {

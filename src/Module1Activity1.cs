@@ -3,6 +3,7 @@ using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using UnityEngine.Video;
 using TMPro;
+using Cyletix.Core.Modules;
 using UnityEngine.InputSystem;
 
 
@@ -14,7 +15,7 @@ public class Module1Activity1 : MonoBehaviour, IModuleActivity
     private bool HomekeyPressed;
     public MouseCursor mouseCursor;
     public ChancesLeft chancesLeft;
-    public EscapeMenu escapeMenu;
+    public EscapeMenu2 escapeMenu;
     public GameObject escapeMenuObj;
     public GameObject backButtonObj;
     public AudioSource carSound, mistakeSound, victorySound;
@@ -34,10 +35,10 @@ public class Module1Activity1 : MonoBehaviour, IModuleActivity
     void Start()
     {   
         backButtonObj = FindObjectOfType<SceneController>().gameObject;
-        escapeMenuObj = FindObjectOfType<EscapeMenu>().gameObject;
+        escapeMenuObj = FindObjectOfType<EscapeMenu2>().gameObject;
         switchEscInGame(false);
         chancesLeft = FindObjectOfType<ChancesLeft>();
-        escapeMenu = escapeMenuObj.GetComponent<EscapeMenu>();
+        escapeMenu = escapeMenuObj.GetComponent<EscapeMenu2>();
         chancesLeft.escapeMenu = escapeMenu;
         mouseCursor = MouseCursor.Instance ;
         TitleforHomeBtn.SetActive(false);
