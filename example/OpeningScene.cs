@@ -14,8 +14,8 @@ public static class OpeningScene
         {
             new GameObject("GlobalSceneManager").AddComponent<GlobalSceneManager>();
             var cursor = new GameObject("MouseCursor");
-            cursor.AddComponent<SpriteRenderer>();
             mouseCursor = Host.Set(cursor.AddComponent<MouseCursor>(), "customCursor", new Sprite { name = "cursor" });
+            Host.Set(mouseCursor, "spriteRenderer", cursor.AddComponent<SpriteRenderer>());
             new GameObject("ClickDwellCondition").AddComponent<ClickDwellCondition>();
             new GameObject("LanguageManager").AddComponent<LanguageManager>();
         });
