@@ -614,6 +614,6 @@ public class Module1Activity1 : MonoBehaviour, IModuleActivity
     }
     public void CursorOnBRTrack()
     { 
-        mouseCursor.CursorOnBLTrack();
+        mouseCursor.CursorOnBRTrack();
     }
 }

@@ -614,7 +614,7 @@ public class Module1Activity1New : MonoBehaviour
 
     public void CursorOnBRTrack()
     {
-        mouseCursor.CursorOnBLTrack();
+        mouseCursor.CursorOnBRTrack();
     }
     
     /// <summary>
