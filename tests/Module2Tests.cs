@@ -1,0 +1,190 @@
+using EngineHost;
+using UnityEngine;
+using Xunit;
+
+public class Module2Tests
+{
+    private static bool Shown(object script, string field) => Scenes.Get<GameObject>(script, field).activeSelf;
+
+    private static bool Shown(object script, string field, int index) => Scenes.Get<GameObject[]>(script, field)[index].activeSelf;
+
+    private static T Paths<T>() where T : MonoBehaviour
+    {
+        Host.NewWorld("05_Activity2Part1");
+        Scenes.Persistent();
+        T activity = Scenes.Make<T>(arrays: 3);
+        Host.Frame();
+        return activity;
+    }
+
+    [Fact]
+    public void J15_ThreeTextsThenTheVideoWithTheBackButtonThenSkipMovesOn()
+    {
+        Host.NewWorld("05_Activity2Part1");
+        Scenes.Persistent();
+        Activity2Part1 activity = null;
+        Host.Build(() =>
+        {
+            var menuUI = new GameObject("EscapeMenuUI");
+            menuUI.SetActive(false);
+            var escape = new GameObject("Escape");
+            Host.Set(escape.AddComponent<EscapeMenu2>(), "escapeMenuUI", menuUI);
+            activity = Scenes.Fill(Host.Set(new GameObject("Activity").AddComponent<Activity2Part1>(), "escObj", escape));
+        });
+        Host.Frame();
+        Assert.True(Shown(activity, "firstText"));
+        Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
+        Host.Run(5f);
+        Assert.True(Shown(activity, "secondText"));
+        Assert.False(Shown(activity, "firstText"));
+        Host.Run(5f);
+        Assert.True(Shown(activity, "thirdText"));
+        Assert.True(Shown(activity, "escObj"));
+        Host.Run(5f);
+        Assert.True(Shown(activity, "VideoModule"));
+        Assert.True(Shown(activity, "pressAnyBtn"));
+        Assert.True(Shown(activity, "backObj"));
+        Assert.False(Shown(activity, "escObj"));
+
+        Cursor.lockState = CursorLockMode.Locked;
+        Host.Hold(KeyCode.Escape);
+        Host.Frame();
+        Host.Release(KeyCode.Escape);
+        Host.Frame();
+        Assert.Equal(CursorLockMode.None, Cursor.lockState);
+
+        activity.SkipBtn();
+        Host.Frame();
+        Assert.Equal("09_Activity3Part1", Scenes.Active);
+    }
+
+    [Fact]
+    public void J16_TheBentPathIsFollowedToTheHotspotAndTheNextScene()
+    {
+        Activity2Part2 activity = Paths<Activity2Part2>();
+        Assert.True(Shown(activity, "countDown"));
+        Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
+        Host.Run(5f);
+        Assert.False(Shown(activity, "countDown"));
+        Assert.Equal(CursorLockMode.None, Cursor.lockState);
+        Assert.Equal(new Vector2(1440f, 540f), (Vector2)Input.mousePosition);
+        Assert.True(Shown(activity, "ShortRightPath", 0));
+
+        activity.OnRightPathEnter();
+        Assert.True(Shown(activity, "ShortRightPath", 1));
+        activity.OnRightTrigger();
+        Host.Frame();
+        Assert.True(Shown(activity, "thirdText"));
+        Assert.True(Shown(activity, "rightGreenBoundary"));
+        Host.Run(2f);
+        Assert.True(Shown(activity, "fourthText"));
+        Assert.True(Shown(activity, "LongLeftPath", 0));
+
+        activity.OnLeftPathEnter();
+        Assert.True(Shown(activity, "LongLeftPath", 1));
+        activity.OnOrangeHotspot();
+        Host.Frame();
+        Assert.True(Shown(activity, "tickAnim"));
+        Assert.True(Shown(activity, "greenhotspot"));
+        Assert.True(activity.correct.isPlaying);
+        activity.OnGreenPathExit();
+        Host.Run(1f);
+        Assert.True(Shown(activity, "fifthText"));
+        Assert.False(Shown(activity, "tickAnim"));
+        Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
+        Host.Run(4.9f);
+        Assert.Equal("05_Activity2Part1", Scenes.Active);
+        Host.Run(0.2f);
+        Assert.Equal("09_Activity3Part1", Scenes.Active);
+    }
+
+    [Fact]
+    public void J16_LeavingThePathRestartsUnlessReEnteredAndAPauseHoldsTheTimers()
+    {
+        Activity2Part2 activity = Paths<Activity2Part2>();
+        activity.PauseGame();
+        Host.Run(6f);
+        Assert.True(Shown(activity, "countDown"));
+        activity.ResumeGame();
+        Host.Run(5f);
+        Assert.False(Shown(activity, "countDown"));
+
+        activity.OnRightPathExit();
+        Assert.True(Shown(activity, "ShortRightPath", 2));
+        Host.Run(0.3f);
+        activity.OnRightPathEnter();
+        Host.Run(1f);
+        Assert.True(activity);
+
+        activity.OnRightPathExit();
+        Host.Run(0.6f);
+        Assert.False(activity);
+        Assert.Equal("05_Activity2Part1", Scenes.Active);
+    }
+
+    [Fact]
+    public void J17_TheVariantRestartsOnABackgroundHitAndMovesOnASecondAfterTheHotspot()
+    {
+        Activity2Part3 activity = Paths<Activity2Part3>();
+        Host.Run(5f);
+        Assert.Equal(new Vector2(960f, 810f), (Vector2)Input.mousePosition);
+        Assert.True(Shown(activity, "secondText"));
+        activity.OnBackgroundEnter();
+        Host.Frame();
+        activity.OnRightPathEnter();
+        Host.Run(1f);
+        Assert.True(activity);
+
+        activity.OnRightTrigger();
+        Host.Run(2.1f);
+        Assert.True(Shown(activity, "fourthText"));
+        Assert.True(Shown(activity, "LongLeftPath", 0));
+        activity.PauseGame();
+        activity.OnOrangeHotspot();
+        Host.Run(2f);
+        Assert.False(Shown(activity, "tickAnim"));
+        activity.ResumeGame();
+        Host.Frame();
+        Assert.True(Shown(activity, "tickAnim"));
+        Assert.True(Shown(activity, "LongLeftPath", 1));
+        Host.Run(0.9f);
+        Assert.Equal("05_Activity2Part1", Scenes.Active);
+        Host.Run(0.2f);
+        Assert.Equal("09_Activity3Part1", Scenes.Active);
+
+        activity = Paths<Activity2Part3>();
+        Host.Run(5f);
+        activity.OnBackgroundEnter();
+        activity.OnBackgroundEnter();
+        Host.Run(0.6f);
+        Assert.False(activity);
+        Assert.Equal("05_Activity2Part1", Scenes.Active);
+    }
+
+    [Fact]
+    public void J18_TheMedalThenTheSuccessScreenWhoseButtonsLoadTheirScenes()
+    {
+        var buttons = new (System.Action<Module2SuccessScreen> press, string scene)[]
+        {
+            (s => s.Home(), "03_HomeScreen"), (s => s.Next(), "10_Activity3Part2"),
+            (s => s.SuccessNext(), "09_Activity3Part1"), (s => s.Retry(), "02_InstructionVideoScene"),
+        };
+        foreach ((System.Action<Module2SuccessScreen> press, string scene) in buttons)
+        {
+            Host.NewWorld("09_Activity3Part1");
+            Scenes.Persistent();
+            Cursor.lockState = CursorLockMode.Locked;
+            Module2SuccessScreen success = Scenes.Make<Module2SuccessScreen>();
+            Host.Run(3.9f);
+            Assert.True(Shown(success, "medalAnim"));
+            Assert.False(Shown(success, "successScreen"));
+            Assert.Equal(CursorLockMode.None, Cursor.lockState);
+            Host.Run(0.2f);
+            Assert.False(Shown(success, "medalAnim"));
+            Assert.True(Shown(success, "successScreen"));
+            press(success);
+            Host.Frame();
+            Assert.Equal(scene, Scenes.Active);
+        }
+    }
+}
