@@ -80,7 +80,6 @@ namespace UnityEngine
             time += Time.deltaTime;
             Input.BeginFrame();
             SceneManagement.SceneManager.ProcessLoads();
-            Localization.Settings.LocalizationSettings.CompleteInitialization();
             context.RunPending();
 
             Component[] all = LiveComponents();
@@ -105,6 +104,7 @@ namespace UnityEngine
             endOfFramePhase = true;
             RunCoroutines();
             endOfFramePhase = false;
+            Localization.Settings.LocalizationSettings.CompleteInitialization();
             ProcessDestroys();
             Input.EndFrame();
             inFrame = false;

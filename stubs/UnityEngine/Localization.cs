@@ -1,5 +1,5 @@
 // Stand-in for Unity's Localization package, not the package: locales and asset tables are read
-// from Localization.txt beside the program when the first frame runs, and the first locale is
+// from Localization.txt beside the program at the end of the first frame, and the first locale is
 // selected. A LocalizedAsset loads the entry of its table for the selected locale and raises
 // AssetChanged, and again when the selected locale changes. Video entries are blank placeholder
 // clips.
