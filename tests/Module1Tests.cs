@@ -192,9 +192,13 @@ public class Module1Tests
         cursor.HardResetCursor();
         Assert.Equal(CursorLockMode.None, Cursor.lockState);
 
-        AudioSource correct = Host.Set(cursor, "correctAudio", cursor.gameObject.AddComponent<AudioSource>()).GetComponent<AudioSource>();
-        cursor.PlayCorrectAudio();
-        Assert.True(correct.isPlaying);
+        foreach (string sound in new[] { "Correct", "Wrong" })
+        {
+            var source = new GameObject(sound).AddComponent<AudioSource>();
+            Host.Set(cursor, sound.ToLower() + "Audio", source);
+            typeof(MouseCursor).GetMethod("Play" + sound + "Audio").Invoke(cursor, null);
+            Assert.True(source.isPlaying);
+        }
     }
 
     [Fact]

@@ -202,8 +202,10 @@ public class Module3Tests
     {
         ClickPopCircle game = Scene<ClickPopCircle>("11_Activity3Switch1", arrays: 7);
         TextMeshProUGUI score = Scenes.Get<TextMeshProUGUI>(game, "scoreText");
+        int popped = 0;
         Pop(game, 6, (index, colour) =>
         {
+            Assert.Equal((34 - 5 * popped++).ToString(), Scenes.Get<TextMeshProUGUI>(game, "time").text);
             Call(game, colour + "CircleClicked");
             Host.Frame();
             Assert.False(All(game, "bigCircles")[index].activeSelf);
