@@ -25,8 +25,6 @@ public class Module1Tests
         return activity;
     }
 
-    private static bool Shown(object activity, string field) => Scenes.Get<GameObject>(activity, field).activeSelf;
-
     private static void Trigger(object activity, params string[] triggers)
     {
         foreach (string trigger in triggers) activity.GetType().GetMethod(trigger).Invoke(activity, null);
@@ -44,11 +42,11 @@ public class Module1Tests
         };
         foreach ((string lane, string[] triggers) in course)
         {
-            Assert.True(Shown(activity, lane), lane);
+            Assert.True(Scenes.Shown(activity, lane), lane);
             Trigger(activity, triggers);
-            Assert.True(Shown(activity, "winPopWindow"));
+            Assert.True(Scenes.Shown(activity, "winPopWindow"));
             Host.Run(2.9f);
-            Assert.True(Shown(activity, lane), lane);
+            Assert.True(Scenes.Shown(activity, lane), lane);
             Host.Run(0.2f);
         }
     }
@@ -60,8 +58,8 @@ public class Module1Tests
         Assert.True(activity.backButtonObj.activeSelf);
         Assert.False(activity.escapeMenuObj.activeSelf);
         Host.Run(3.1f);
-        Assert.True(Shown(activity, "videoScreen"));
-        Assert.False(Shown(activity, "titleScreen"));
+        Assert.True(Scenes.Shown(activity, "videoScreen"));
+        Assert.False(Scenes.Shown(activity, "titleScreen"));
 
         activity.SkipBtn();
         Host.Frame();
@@ -73,7 +71,7 @@ public class Module1Tests
         Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
         Host.Run(0.3f);
         Assert.Equal(CursorLockMode.Confined, Cursor.lockState);
-        Assert.True(Shown(activity, "greenIcon"));
+        Assert.True(Scenes.Shown(activity, "greenIcon"));
 
         WinTheCourse(activity);
         Assert.Equal("05_Activity2Part1", Scenes.Active);
@@ -112,12 +110,12 @@ public class Module1Tests
         IModuleActivity screens = activity;
         activity.SkipBtn();
         screens.NextScreen();
-        Assert.True(Shown(activity, "rightPath"));
+        Assert.True(Scenes.Shown(activity, "rightPath"));
         activity.SkipActivity();
-        Assert.True(Shown(activity, "topPath"));
-        Assert.False(Shown(activity, "rightPath"));
+        Assert.True(Scenes.Shown(activity, "topPath"));
+        Assert.False(Scenes.Shown(activity, "rightPath"));
         screens.PreviousScreen();
-        Assert.True(Shown(activity, "leftRightPath"));
+        Assert.True(Scenes.Shown(activity, "leftRightPath"));
         activity.SkipActivity();
         activity.SkipActivity();
         Host.Frame();
@@ -135,7 +133,7 @@ public class Module1Tests
     {
         Module1Activity1New activity = Lanes<Module1Activity1New>("03_HomeScreen");
         Host.Run(3.1f);
-        Assert.True(Shown(activity, "videoScreen"));
+        Assert.True(Scenes.Shown(activity, "videoScreen"));
         activity.SkipBtn();
         Host.Frame();
         Assert.Equal(CursorLockMode.Locked, Cursor.lockState);

@@ -4,8 +4,6 @@ using Xunit;
 
 public class Module2Tests
 {
-    private static bool Shown(object script, string field) => Scenes.Get<GameObject>(script, field).activeSelf;
-
     private static bool Shown(object script, string field, int index) => Scenes.Get<GameObject[]>(script, field)[index].activeSelf;
 
     private static T Paths<T>() where T : MonoBehaviour
@@ -32,19 +30,19 @@ public class Module2Tests
             activity = Scenes.Fill(Host.Set(new GameObject("Activity").AddComponent<Activity2Part1>(), "escObj", escape));
         });
         Host.Frame();
-        Assert.True(Shown(activity, "firstText"));
+        Assert.True(Scenes.Shown(activity, "firstText"));
         Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
         Host.Run(5f);
-        Assert.True(Shown(activity, "secondText"));
-        Assert.False(Shown(activity, "firstText"));
+        Assert.True(Scenes.Shown(activity, "secondText"));
+        Assert.False(Scenes.Shown(activity, "firstText"));
         Host.Run(5f);
-        Assert.True(Shown(activity, "thirdText"));
-        Assert.True(Shown(activity, "escObj"));
+        Assert.True(Scenes.Shown(activity, "thirdText"));
+        Assert.True(Scenes.Shown(activity, "escObj"));
         Host.Run(5f);
-        Assert.True(Shown(activity, "VideoModule"));
-        Assert.True(Shown(activity, "pressAnyBtn"));
-        Assert.True(Shown(activity, "backObj"));
-        Assert.False(Shown(activity, "escObj"));
+        Assert.True(Scenes.Shown(activity, "VideoModule"));
+        Assert.True(Scenes.Shown(activity, "pressAnyBtn"));
+        Assert.True(Scenes.Shown(activity, "backObj"));
+        Assert.False(Scenes.Shown(activity, "escObj"));
 
         Cursor.lockState = CursorLockMode.Locked;
         Host.Hold(KeyCode.Escape);
@@ -62,10 +60,10 @@ public class Module2Tests
     public void J16_TheBentPathIsFollowedToTheHotspotAndTheNextScene()
     {
         Activity2Part2 activity = Paths<Activity2Part2>();
-        Assert.True(Shown(activity, "countDown"));
+        Assert.True(Scenes.Shown(activity, "countDown"));
         Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
         Host.Run(5f);
-        Assert.False(Shown(activity, "countDown"));
+        Assert.False(Scenes.Shown(activity, "countDown"));
         Assert.Equal(CursorLockMode.None, Cursor.lockState);
         Assert.Equal(new Vector2(1440f, 540f), (Vector2)Input.mousePosition);
         Assert.True(Shown(activity, "ShortRightPath", 0));
@@ -74,23 +72,23 @@ public class Module2Tests
         Assert.True(Shown(activity, "ShortRightPath", 1));
         activity.OnRightTrigger();
         Host.Frame();
-        Assert.True(Shown(activity, "thirdText"));
-        Assert.True(Shown(activity, "rightGreenBoundary"));
+        Assert.True(Scenes.Shown(activity, "thirdText"));
+        Assert.True(Scenes.Shown(activity, "rightGreenBoundary"));
         Host.Run(2f);
-        Assert.True(Shown(activity, "fourthText"));
+        Assert.True(Scenes.Shown(activity, "fourthText"));
         Assert.True(Shown(activity, "LongLeftPath", 0));
 
         activity.OnLeftPathEnter();
         Assert.True(Shown(activity, "LongLeftPath", 1));
         activity.OnOrangeHotspot();
         Host.Frame();
-        Assert.True(Shown(activity, "tickAnim"));
-        Assert.True(Shown(activity, "greenhotspot"));
+        Assert.True(Scenes.Shown(activity, "tickAnim"));
+        Assert.True(Scenes.Shown(activity, "greenhotspot"));
         Assert.True(activity.correct.isPlaying);
         activity.OnGreenPathExit();
         Host.Run(1f);
-        Assert.True(Shown(activity, "fifthText"));
-        Assert.False(Shown(activity, "tickAnim"));
+        Assert.True(Scenes.Shown(activity, "fifthText"));
+        Assert.False(Scenes.Shown(activity, "tickAnim"));
         Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
         Host.Run(4.9f);
         Assert.Equal("05_Activity2Part1", Scenes.Active);
@@ -104,10 +102,10 @@ public class Module2Tests
         Activity2Part2 activity = Paths<Activity2Part2>();
         activity.PauseGame();
         Host.Run(6f);
-        Assert.True(Shown(activity, "countDown"));
+        Assert.True(Scenes.Shown(activity, "countDown"));
         activity.ResumeGame();
         Host.Run(5f);
-        Assert.False(Shown(activity, "countDown"));
+        Assert.False(Scenes.Shown(activity, "countDown"));
 
         activity.OnRightPathExit();
         Assert.True(Shown(activity, "ShortRightPath", 2));
@@ -128,7 +126,7 @@ public class Module2Tests
         Activity2Part3 activity = Paths<Activity2Part3>();
         Host.Run(5f);
         Assert.Equal(new Vector2(960f, 810f), (Vector2)Input.mousePosition);
-        Assert.True(Shown(activity, "secondText"));
+        Assert.True(Scenes.Shown(activity, "secondText"));
         activity.OnBackgroundEnter();
         Host.Frame();
         activity.OnRightPathEnter();
@@ -137,15 +135,15 @@ public class Module2Tests
 
         activity.OnRightTrigger();
         Host.Run(2.1f);
-        Assert.True(Shown(activity, "fourthText"));
+        Assert.True(Scenes.Shown(activity, "fourthText"));
         Assert.True(Shown(activity, "LongLeftPath", 0));
         activity.PauseGame();
         activity.OnOrangeHotspot();
         Host.Run(2f);
-        Assert.False(Shown(activity, "tickAnim"));
+        Assert.False(Scenes.Shown(activity, "tickAnim"));
         activity.ResumeGame();
         Host.Frame();
-        Assert.True(Shown(activity, "tickAnim"));
+        Assert.True(Scenes.Shown(activity, "tickAnim"));
         Assert.True(Shown(activity, "LongLeftPath", 1));
         Host.Run(0.9f);
         Assert.Equal("05_Activity2Part1", Scenes.Active);
@@ -176,12 +174,12 @@ public class Module2Tests
             Cursor.lockState = CursorLockMode.Locked;
             Module2SuccessScreen success = Scenes.Make<Module2SuccessScreen>();
             Host.Run(3.9f);
-            Assert.True(Shown(success, "medalAnim"));
-            Assert.False(Shown(success, "successScreen"));
+            Assert.True(Scenes.Shown(success, "medalAnim"));
+            Assert.False(Scenes.Shown(success, "successScreen"));
             Assert.Equal(CursorLockMode.None, Cursor.lockState);
             Host.Run(0.2f);
-            Assert.False(Shown(success, "medalAnim"));
-            Assert.True(Shown(success, "successScreen"));
+            Assert.False(Scenes.Shown(success, "medalAnim"));
+            Assert.True(Scenes.Shown(success, "successScreen"));
             press(success);
             Host.Frame();
             Assert.Equal(scene, Scenes.Active);

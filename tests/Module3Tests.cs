@@ -7,8 +7,6 @@ using Xunit;
 
 public class Module3Tests
 {
-    private static bool Shown(object script, string field) => Scenes.Get<GameObject>(script, field).activeSelf;
-
     private static GameObject[] All(object script, string field) => Scenes.Get<GameObject[]>(script, field);
 
     private static void Call(object script, string method) => script.GetType().GetMethod(method, Type.EmptyTypes).Invoke(script, null);
@@ -107,12 +105,12 @@ public class Module3Tests
             MonoBehaviour title = make();
             Scenes.Get<GameObject>(title, "videoscreen").SetActive(false);
             Host.Run(2.9f);
-            Assert.True(Shown(title, "titlepage"));
+            Assert.True(Scenes.Shown(title, "titlepage"));
             Host.Run(0.2f);
-            Assert.False(Shown(title, "titlepage"));
-            Assert.True(Shown(title, "videoscreen"));
+            Assert.False(Scenes.Shown(title, "titlepage"));
+            Assert.True(Scenes.Shown(title, "videoscreen"));
             Call(title, "SkipBtn");
-            Assert.False(Shown(title, "pressAnyBtn"));
+            Assert.False(Scenes.Shown(title, "pressAnyBtn"));
             ClickDwellCondition.Instance.ClickDwell();
             Host.Frame();
             Assert.Equal(route, Scenes.Active);
@@ -132,21 +130,21 @@ public class Module3Tests
         ClickChangeColour colours = Scene<ClickChangeColour>("10_Activity3Part2");
         for (int i = 1; i <= 7; i++) Call(colours, "ShowColour" + i);
         Host.Run(3f);
-        Assert.False(Shown(colours, "tickAnim"));
+        Assert.False(Scenes.Shown(colours, "tickAnim"));
         Assert.True(colours.audioData.isPlaying);
 
         colours.ShowColour8();
         Host.Frame();
         Assert.All(All(colours, "colouredCircles"), c => Assert.True(c.activeSelf));
-        Assert.True(Shown(colours, "tickAnim"));
+        Assert.True(Scenes.Shown(colours, "tickAnim"));
         Host.Run(0.9f);
         Assert.False(colours.correctAudio.isPlaying);
         Host.Run(0.2f);
         Assert.True(colours.correctAudio.isPlaying);
         Host.Run(1.5f);
-        Assert.True(Shown(colours, "endtext"));
-        Assert.False(Shown(colours, "activity1"));
-        Assert.False(Shown(colours, "tickAnim"));
+        Assert.True(Scenes.Shown(colours, "endtext"));
+        Assert.False(Scenes.Shown(colours, "activity1"));
+        Assert.False(Scenes.Shown(colours, "tickAnim"));
         Host.Run(2.9f);
         Assert.Equal("10_Activity3Part2", Scenes.Active);
         Host.Run(0.2f);
@@ -176,9 +174,9 @@ public class Module3Tests
             Call(colours, "DwellToChangeColourExit" + i);
         }
         Host.Frame();
-        Assert.True(Shown(colours, "tickAnim"));
+        Assert.True(Scenes.Shown(colours, "tickAnim"));
         Host.Run(2.5f);
-        Assert.True(Shown(colours, "endtext"));
+        Assert.True(Scenes.Shown(colours, "endtext"));
         Host.Run(3.1f);
         Assert.Equal("15_Module3SuccessSceneSwitch", Scenes.Active);
     }
@@ -212,15 +210,15 @@ public class Module3Tests
         });
         Assert.Equal("6", score.text);
         Assert.Equal("0", Scenes.Get<TextMeshProUGUI>(game, "time").text);
-        Assert.True(Shown(game, "passScreen"));
+        Assert.True(Scenes.Shown(game, "passScreen"));
         Assert.Equal("6", Scenes.Get<TextMeshProUGUI>(game, "passScoreText").text);
         Host.Run(5f);
         Assert.Equal("15_Module3SuccessSceneSwitch", Scenes.Active);
 
         game = Scene<ClickPopCircle>("11_Activity3Switch1", arrays: 7);
         Pop(game, 5, (index, colour) => Call(game, colour + "CircleClicked"));
-        Assert.True(Shown(game, "failScreen"));
-        Assert.False(Shown(game, "passScreen"));
+        Assert.True(Scenes.Shown(game, "failScreen"));
+        Assert.False(Scenes.Shown(game, "passScreen"));
         Host.Run(5f);
         Assert.Equal("11_Activity3Switch1", Scenes.Active);
         Assert.False(game);
@@ -277,9 +275,9 @@ public class Module3Tests
             Host.Press(KeyCode.Space);
             Host.Frame(2);
             Assert.NotEqual("17_Activity4Part1", Scenes.Active);
-            Assert.True(Shown(success, "medalAnim"));
+            Assert.True(Scenes.Shown(success, "medalAnim"));
             Host.Run(2.1f);
-            Assert.True(Shown(success, "successScreen"));
+            Assert.True(Scenes.Shown(success, "successScreen"));
             Host.Press(KeyCode.Space);
             Host.Frame(2);
             Assert.Equal("17_Activity4Part1", Scenes.Active);

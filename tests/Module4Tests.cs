@@ -8,8 +8,6 @@ using Xunit;
 
 public class Module4Tests
 {
-    private static bool Shown(object script, string field) => Scenes.Get<GameObject>(script, field).activeSelf;
-
     private static T Scene<T>(string scene) where T : MonoBehaviour
     {
         Host.NewWorld(scene);
@@ -32,11 +30,11 @@ public class Module4Tests
             keyboard.GetType().GetMethod("DeleteLetter").Invoke(keyboard, null);
             Assert.Equal("", text.text);
             Assert.False(sound.isPlaying);
-            Assert.True(Shown(keyboard, "dummyText"));
+            Assert.True(Scenes.Shown(keyboard, "dummyText"));
 
             foreach (string letter in new[] { "H", "i" }) keyboard.GetType().GetMethod("AddLetter").Invoke(keyboard, new object[] { letter });
             Assert.Equal("Hi", text.text);
-            Assert.False(Shown(keyboard, "dummyText"));
+            Assert.False(Scenes.Shown(keyboard, "dummyText"));
             Assert.True(sound.isPlaying);
             keyboard.GetType().GetMethod("DeleteLetter").Invoke(keyboard, null);
             Assert.Equal("H", text.text);
@@ -50,16 +48,16 @@ public class Module4Tests
         Button mic = Scenes.Get<Button>(speech, "startRecoButton");
         mic.onClick.AddListener(speech.ButtonClick);
         Host.Run(4.9f);
-        Assert.False(Shown(speech, "startActivity"));
+        Assert.False(Scenes.Shown(speech, "startActivity"));
         Host.Run(0.2f);
-        Assert.True(Shown(speech, "startActivity"));
-        Assert.False(Shown(speech, "startText"));
+        Assert.True(Scenes.Shown(speech, "startActivity"));
+        Assert.False(Scenes.Shown(speech, "startText"));
 
         Host.Say("I feel independent.");
         Host.Click(mic.gameObject);
         Host.Frame();
         Assert.Equal("I FEEL INDEPENDENT", Scenes.Get<TMP_Text>(speech, "outputText").text);
-        Assert.True(Shown(speech, "tickAnim"));
+        Assert.True(Scenes.Shown(speech, "tickAnim"));
         Assert.True(speech.victorySound.isPlaying);
         Host.Run(4.9f);
         Assert.Equal("19_ClickKeyboard", Scenes.Active);
@@ -76,17 +74,17 @@ public class Module4Tests
         speech.ButtonClick();
         Host.Frame();
         Assert.Equal("I FEEL DEPENDENT", output.text);
-        Assert.True(Shown(speech, "textNotMatch"));
-        Assert.True(Shown(speech, "wrongAnim"));
+        Assert.True(Scenes.Shown(speech, "textNotMatch"));
+        Assert.True(Scenes.Shown(speech, "wrongAnim"));
         Assert.True(speech.mistakeSound.isPlaying);
-        Assert.False(Shown(speech, "tickAnim"));
+        Assert.False(Scenes.Shown(speech, "tickAnim"));
         Host.Run(4.05f);
         Assert.Equal("", output.text);
-        Assert.True(Shown(speech, "muteButton"));
-        Assert.True(Shown(speech, "wrongAnim"));
+        Assert.True(Scenes.Shown(speech, "muteButton"));
+        Assert.True(Scenes.Shown(speech, "wrongAnim"));
         Host.Run(1f);
-        Assert.False(Shown(speech, "wrongAnim"));
-        Assert.False(Shown(speech, "textNotMatch"));
+        Assert.False(Scenes.Shown(speech, "wrongAnim"));
+        Assert.False(Scenes.Shown(speech, "textNotMatch"));
 
         speech.ButtonClick();
         Host.Frame();
@@ -110,16 +108,16 @@ public class Module4Tests
 
         Host.Say("I feel independent.");
         Host.Enter(mic);
-        Assert.True(Shown(speech, "hoverEffect"));
+        Assert.True(Scenes.Shown(speech, "hoverEffect"));
         Host.Run(0.9f);
         Host.Exit(mic);
         Host.Run(1f);
-        Assert.False(Shown(speech, "tickAnim"));
-        Assert.False(Shown(speech, "hoverEffect"));
+        Assert.False(Scenes.Shown(speech, "tickAnim"));
+        Assert.False(Scenes.Shown(speech, "hoverEffect"));
 
         Host.Enter(mic);
         Host.Run(1.05f);
-        Assert.True(Shown(speech, "tickAnim"));
+        Assert.True(Scenes.Shown(speech, "tickAnim"));
         Assert.False(skip.GetComponent<EventTrigger>().enabled);
         Host.Run(5f);
         Assert.Equal("24_Module4SuccessSceneDwell", Scenes.Active);
@@ -143,8 +141,8 @@ public class Module4Tests
             MonoBehaviour success = make();
             Assert.Equal(scene, Scenes.Active);
             Host.Run(4.1f);
-            Assert.False(Shown(success, "medalAnim"));
-            Assert.True(Shown(success, "successScreen"));
+            Assert.False(Scenes.Shown(success, "medalAnim"));
+            Assert.True(Scenes.Shown(success, "successScreen"));
             Host.Press(KeyCode.Space);
             Host.Frame(2);
             Assert.Equal(named, Scenes.Active);

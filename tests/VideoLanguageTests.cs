@@ -10,8 +10,6 @@ using Xunit;
 
 public class VideoLanguageTests
 {
-    private static bool Shown(object script, string field) => Scenes.Get<GameObject>(script, field).activeSelf;
-
     private static void Locale(string code) => LocalizationSettings.SelectedLocale = LocalizationSettings.AvailableLocales.Locales.First(l => l.Identifier.Code == code);
 
     private static VideoNew Player(string scene)
@@ -42,7 +40,7 @@ public class VideoLanguageTests
         Assert.Equal("2:00", video.totalTimeText.text);
 
         Host.Click(main.gameObject);
-        Assert.False(Shown(video, "PlayBG"));
+        Assert.False(Scenes.Shown(video, "PlayBG"));
         Assert.False(main.gameObject.activeSelf);
         Assert.Equal("pauseImage", play.sprite.name);
         Host.Run(2.05f);
@@ -68,7 +66,7 @@ public class VideoLanguageTests
         Host.Run(1f);
         Assert.False(player.isPlaying);
         Assert.Equal(0.0, player.time);
-        Assert.True(Shown(video, "PlayBG"));
+        Assert.True(Scenes.Shown(video, "PlayBG"));
         Assert.True(main.gameObject.activeSelf);
         Assert.Equal("playImage", play.sprite.name);
     }
@@ -180,11 +178,11 @@ public class VideoLanguageTests
         Host.Frame();
 
         videos.OnButton3();
-        Assert.Equal(new[] { false, false, true, false }, new[] { 1, 2, 3, 4 }.Select(i => Shown(videos, "boundary" + i)).ToArray());
+        Assert.Equal(new[] { false, false, true, false }, new[] { 1, 2, 3, 4 }.Select(i => Scenes.Shown(videos, "boundary" + i)).ToArray());
 
         videos.boundary2Anim();
-        Assert.True(Shown(videos, "video2"));
-        Assert.False(Shown(videos, "button2"));
+        Assert.True(Scenes.Shown(videos, "video2"));
+        Assert.False(Scenes.Shown(videos, "button2"));
         Assert.True(animator.GetBool("video2AnimOpen"));
         Assert.All(buttons, b => Assert.False(Scenes.Get<GameObject>(videos, b).GetComponent<Button>().interactable));
 
@@ -195,11 +193,11 @@ public class VideoLanguageTests
         videos.closeVid();
         Assert.True(animator.GetBool("video2AnimClose"));
         Host.Run(1.9f);
-        Assert.False(Shown(videos, "button2"));
+        Assert.False(Scenes.Shown(videos, "button2"));
         Host.Run(0.2f);
-        Assert.True(Shown(videos, "button2"));
-        Assert.False(Shown(videos, "video2"));
-        Assert.True(Shown(videos, "titleText"));
+        Assert.True(Scenes.Shown(videos, "button2"));
+        Assert.False(Scenes.Shown(videos, "video2"));
+        Assert.True(Scenes.Shown(videos, "titleText"));
         Assert.All(buttons, b => Assert.True(Scenes.Get<GameObject>(videos, b).GetComponent<Button>().interactable));
 
         videos.NextScene();
