@@ -15,6 +15,8 @@ public static class OpeningScene
             new GameObject("GlobalSceneManager").AddComponent<GlobalSceneManager>();
             var cursor = new GameObject("MouseCursor");
             mouseCursor = Host.Set(cursor.AddComponent<MouseCursor>(), "customCursor", new Sprite { name = "cursor" });
+            Host.Set(mouseCursor, "car", new Sprite { name = "car" });
+            Host.Set(mouseCursor, "pausedCursor", new Sprite { name = "paused" });
             Host.Set(mouseCursor, "spriteRenderer", cursor.AddComponent<SpriteRenderer>());
             new GameObject("ClickDwellCondition").AddComponent<ClickDwellCondition>();
             new GameObject("LanguageManager").AddComponent<LanguageManager>();

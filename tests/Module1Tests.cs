@@ -152,7 +152,6 @@ public class Module1Tests
         MouseCursor cursor = MouseCursor.Instance;
         var renderer = cursor.GetComponent<SpriteRenderer>();
         Transform car = cursor.transform;
-        Host.Set(cursor, "car", new Sprite { name = "car" });
         new GameObject("Main Camera").AddComponent<Camera>().transform.position = new Vector3(0f, 0f, -10f);
         Host.MoveMouse(1920f, 540f);
         Host.Frame();
@@ -173,7 +172,7 @@ public class Module1Tests
 
         Cursor.lockState = CursorLockMode.Confined;
         cursor.ToggleEscape(true);
-        Assert.Equal("cursor", renderer.sprite.name);
+        Assert.Equal("paused", renderer.sprite.name);
         Assert.Equal(0f, car.eulerAngles.z);
         Assert.Equal(CursorLockMode.None, Cursor.lockState);
         cursor.ToggleEscape(false);
