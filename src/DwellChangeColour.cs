@@ -161,9 +161,7 @@ public class DwellChangeColour : MonoBehaviour
     }
     public void DwellToChangeColourExit()
     {
-        // CancelInvoke with no name cancels every pending Invoke on this component, not only the
-        // one for the circle just left.
-        CancelInvoke();
+        for (int i = 1; i <= 8; i++) CancelInvoke("ShowColour" + i);
     }
     /// <summary>
     /// These only hide the hover effect. Cancelling the pending colour needs

@@ -62,13 +62,11 @@ public class EscapeMenu2 : MonoBehaviour
             return;
         }
 
-        // The cursor is told the state from before the flip below, so it receives true when the
-        // menu is closing.
+        isMenuActive = !isMenuActive;
         if (MouseCursor.Instance != null) {
             MouseCursor.Instance.ToggleEscape(isMenuActive);
         }
 
-        isMenuActive = !isMenuActive;
         escapeMenuUI.SetActive(isMenuActive);
 
         // Call PauseGame or ResumeGame on the activity script
@@ -197,19 +195,19 @@ public class EscapeMenu2 : MonoBehaviour
     public void ActionLoadSceneByName(string sceneName)
     {
         LoadSceneWithValidation(sceneName);
+        Time.timeScale = 1;
     }
 
     public void ActionLoadSceneById(int sceneIndex)
     {
         LoadSceneWithValidation(sceneIndex);
+        Time.timeScale = 1;
     }
 
-    /// <summary>
-    /// No time scale reset here, unlike the other navigation actions.
-    /// </summary>
     public void ActionLoadSceneByGap(int sceneGap = 0)
 {
     NavigateScene(sceneGap);
+    Time.timeScale = 1;
 }
 
     /// <summary>

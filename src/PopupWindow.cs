@@ -37,7 +37,7 @@ public class PopupWindow : MonoBehaviour
 
     public void HomeScreen()
     {
-        
+        GlobalSceneManager.Instance.LoadScene("03_HomeScreen");
     }
 
     public void RetryActivity()

@@ -171,6 +171,7 @@ public class Module3Tests
             Call(colours, "DwellToChangeColourEnter" + i);
             Host.Run(1.05f);
             Assert.True(coloured[i - 1].activeSelf);
+            colours.DwellToChangeColourExit();
             Call(colours, "DwellToChangeColourExit" + i);
         }
         Host.Frame();

@@ -50,15 +50,23 @@ public class PauseTests
     public void J7_WithNoActivityEscapeStopsTimeAndGameOverBlocksEscape()
     {
         Host.NewWorld("03_HomeScreen");
-        Scenes.Persistent();
+        MouseCursor cursor = Scenes.Persistent();
+        var renderer = cursor.GetComponent<SpriteRenderer>();
         EscapeMenu2 menu = Menu();
         GameObject menuUI = Scenes.Get<GameObject>(menu, "escapeMenuUI");
+        cursor.CursorOnTLTrack();
+        Cursor.lockState = CursorLockMode.Confined;
         Host.Press(KeyCode.Escape);
         Host.Frame();
         Assert.True(menuUI.activeSelf);
         Assert.Equal(0f, Time.timeScale);
+        Assert.Equal("paused", renderer.sprite.name);
+        Assert.Equal(CursorLockMode.None, Cursor.lockState);
 
         menu.ToggleEscapeMenuGameOver(false);
+        Assert.Equal("car", renderer.sprite.name);
+        Assert.Equal(150f, cursor.transform.eulerAngles.z, 3);
+        Assert.Equal(CursorLockMode.Confined, Cursor.lockState);
         menu.ToggleEscapeMenuGameOver(true);
         Host.Frame();
         Host.Press(KeyCode.Escape);
@@ -85,9 +93,11 @@ public class PauseTests
         };
         foreach ((System.Action act, string scene) in actions)
         {
+            Time.timeScale = 0f; // as the open menu leaves it
             act();
             Host.Frame();
             Assert.Equal(scene, Scenes.Active);
+            Assert.Equal(1f, Time.timeScale);
         }
         Assert.Contains("Error: Scene name 'Nowhere' is not found in build settings.", Host.Logs);
         Assert.Contains("Error: Scene index 20 is out of range.", Host.Logs);
@@ -156,7 +166,7 @@ public class PauseTests
     }
 
     [Fact]
-    public void J10_TheThirdFailureOpensThePopupAndFreesTheCursor()
+    public void J10_TheThirdFailureOpensThePopupAndFreesTheCursorAndHomeLeaves()
     {
         Host.NewWorld("05_Activity2Part1");
         MouseCursor cursor = Scenes.Persistent();
@@ -175,5 +185,8 @@ public class PauseTests
         Assert.Equal(CursorLockMode.None, Cursor.lockState);
         popup.RetryActivity();
         Assert.False(window.activeSelf);
+        popup.HomeScreen();
+        Host.Frame();
+        Assert.Equal("03_HomeScreen", Scenes.Active);
     }
 }
