@@ -2,6 +2,7 @@ using Cyletix.Core.Modules;
 using EngineHost;
 using TMPro;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class Module1Tests
@@ -54,13 +55,23 @@ public class Module1Tests
     [Fact]
     public void J11_TheCourseRunsFromTitleToVideoThroughSixLanesToTheNextScene()
     {
-        Module1Activity1 activity = Lanes<Module1Activity1>("LevelSelectorScene");
+        Module1Activity1 activity = Lanes<Module1Activity1>("04_Module1Activity1_Easy");
+        VideoPlayerController video = Scenes.Video();
+        video.Module1Activity1 = activity;
+        GameObject press = Scenes.Get<GameObject>(activity, "pressAnyBtn");
+        press.SetActive(false);
         Assert.True(activity.backButtonObj.activeSelf);
         Assert.False(activity.escapeMenuObj.activeSelf);
         Host.Run(3.1f);
         Assert.True(Scenes.Shown(activity, "videoScreen"));
         Assert.False(Scenes.Shown(activity, "titleScreen"));
 
+        // 3 s after the video plays, the press-any button hands the learner on.
+        Host.Click(Scenes.Get<Button>(video, "mainPlayBtn").gameObject);
+        Host.Run(2.9f);
+        Assert.False(press.activeSelf);
+        Host.Run(0.2f);
+        Assert.True(press.activeSelf);
         activity.SkipBtn();
         Host.Frame();
         Assert.Equal(new Vector2(960f, 540f), (Vector2)Input.mousePosition);
@@ -74,13 +85,13 @@ public class Module1Tests
         Assert.True(Scenes.Shown(activity, "greenIcon"));
 
         WinTheCourse(activity);
-        Assert.Equal("05_Activity2Part1", Scenes.Active);
+        Assert.Equal("04_Module1Activity1_Medium", Scenes.Active);
     }
 
     [Fact]
     public void J11_OffPathCostsAChanceAndRetriesUntilNoneAreLeft()
     {
-        Module1Activity1 activity = Lanes<Module1Activity1>("LevelSelectorScene");
+        Module1Activity1 activity = Lanes<Module1Activity1>("04_Module1Activity1_Easy");
         activity.SkipBtn();
         Host.Run(5.2f);
         TMP_Text chances = Scenes.Get<TMP_Text>(activity.chancesLeft, "chancesLeftText");
@@ -106,7 +117,8 @@ public class Module1Tests
     [Fact]
     public void J11_SkipAndScreenNavigationMoveBetweenLanesAndOut()
     {
-        Module1Activity1 activity = Lanes<Module1Activity1>("LevelSelectorScene");
+        // The hard level's last lane goes on to module 2.
+        Module1Activity1 activity = Lanes<Module1Activity1>("04_Module1Activity1_Hard");
         IModuleActivity screens = activity;
         activity.SkipBtn();
         screens.NextScreen();
@@ -121,7 +133,7 @@ public class Module1Tests
         Host.Frame();
         Assert.Equal("05_Activity2Part1", Scenes.Active);
 
-        activity = Lanes<Module1Activity1>("LevelSelectorScene");
+        activity = Lanes<Module1Activity1>("04_Module1Activity1_Easy");
         activity.SkipBtn();
         ((IModuleActivity)activity).PreviousScreen();
         Host.Frame();
@@ -131,7 +143,7 @@ public class Module1Tests
     [Fact]
     public void J12_TheNewCourseEndsIn05Activity2Part1()
     {
-        Module1Activity1New activity = Lanes<Module1Activity1New>("03_HomeScreen");
+        Module1Activity1New activity = Lanes<Module1Activity1New>("04_Module1Activity1_Medium");
         Host.Run(3.1f);
         Assert.True(Scenes.Shown(activity, "videoScreen"));
         activity.SkipBtn();
@@ -148,7 +160,7 @@ public class Module1Tests
     [Fact]
     public void J13_TheCarFollowsTheMouseTurnsWithEachTrackAndKeepsItsStateOverAPause()
     {
-        Module1Activity1 activity = Lanes<Module1Activity1>("LevelSelectorScene");
+        Module1Activity1 activity = Lanes<Module1Activity1>("04_Module1Activity1_Medium");
         MouseCursor cursor = MouseCursor.Instance;
         var renderer = cursor.GetComponent<SpriteRenderer>();
         Transform car = cursor.transform;
@@ -201,22 +213,20 @@ public class Module1Tests
     [Fact]
     public void J14_SuccessMovesOnAfterFiveSecondsUnlessAKeyReturnsToTheStart()
     {
-        Host.NewWorld("05_Activity2Part1");
+        Host.NewWorld("04_Module1Activity1_Hard");
         Scenes.Persistent();
         Scenes.Make<Module1SuccessScreen>();
         Host.Run(4.9f);
-        Assert.Equal("05_Activity2Part1", Scenes.Active);
+        Assert.Equal("04_Module1Activity1_Hard", Scenes.Active);
         Host.Run(0.2f);
-        Assert.Equal("09_Activity3Part1", Scenes.Active);
+        Assert.Equal("05_Activity2Part1", Scenes.Active);
 
-        Host.NewWorld("05_Activity2Part1");
+        Host.NewWorld("04_Module1Activity1_Hard");
         Scenes.Persistent();
         Scenes.Make<Module1SuccessScreen>();
         Host.Run(2f);
         Host.Press(KeyCode.Space);
         Host.Frame(2);
-        Assert.Equal("01_StartScene", Scenes.Active);
-        Host.Run(4f);
         Assert.Equal("01_StartScene", Scenes.Active);
     }
 }

@@ -1,14 +1,16 @@
 using EngineHost;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class Module2Tests
 {
     private static bool Shown(object script, string field, int index) => Scenes.Get<GameObject[]>(script, field)[index].activeSelf;
 
+    /// <summary>A path exercise in the last module 2 level, before the module's success scene.</summary>
     private static T Paths<T>() where T : MonoBehaviour
     {
-        Host.NewWorld("05_Activity2Part1");
+        Host.NewWorld("05_Activity2Part1_Hard");
         Scenes.Persistent();
         T activity = Scenes.Make<T>(arrays: 3);
         Host.Frame();
@@ -18,7 +20,7 @@ public class Module2Tests
     [Fact]
     public void J15_ThreeTextsThenTheVideoWithTheBackButtonThenSkipMovesOn()
     {
-        Host.NewWorld("05_Activity2Part1");
+        Host.NewWorld("05_Activity2Part1_Easy");
         Scenes.Persistent();
         Activity2Part1 activity = null;
         Host.Build(() =>
@@ -28,6 +30,7 @@ public class Module2Tests
             var escape = new GameObject("Escape");
             Host.Set(escape.AddComponent<EscapeMenu2>(), "escapeMenuUI", menuUI);
             activity = Scenes.Fill(Host.Set(new GameObject("Activity").AddComponent<Activity2Part1>(), "escObj", escape));
+            Scenes.Video().Activity2Part1 = activity;
         });
         Host.Frame();
         Assert.True(Scenes.Shown(activity, "firstText"));
@@ -44,6 +47,15 @@ public class Module2Tests
         Assert.True(Scenes.Shown(activity, "backObj"));
         Assert.False(Scenes.Shown(activity, "escObj"));
 
+        // 3 s after the video plays, the press-any button is handed back.
+        GameObject press = Scenes.Get<GameObject>(activity, "pressAnyBtn");
+        press.SetActive(false);
+        Host.Click(Scenes.Get<Button>(Object.FindObjectOfType<VideoPlayerController>(), "mainPlayBtn").gameObject);
+        Host.Run(2.9f);
+        Assert.False(press.activeSelf);
+        Host.Run(0.2f);
+        Assert.True(press.activeSelf);
+
         Cursor.lockState = CursorLockMode.Locked;
         Host.Hold(KeyCode.Escape);
         Host.Frame();
@@ -53,7 +65,7 @@ public class Module2Tests
 
         activity.SkipBtn();
         Host.Frame();
-        Assert.Equal("09_Activity3Part1", Scenes.Active);
+        Assert.Equal("05_Activity2Part1_Medium", Scenes.Active);
     }
 
     [Fact]
@@ -91,9 +103,9 @@ public class Module2Tests
         Assert.False(Scenes.Shown(activity, "tickAnim"));
         Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
         Host.Run(4.9f);
-        Assert.Equal("05_Activity2Part1", Scenes.Active);
+        Assert.Equal("05_Activity2Part1_Hard", Scenes.Active);
         Host.Run(0.2f);
-        Assert.Equal("09_Activity3Part1", Scenes.Active);
+        Assert.Equal("08_Module2SuccessScene", Scenes.Active);
     }
 
     [Fact]
@@ -117,7 +129,7 @@ public class Module2Tests
         activity.OnRightPathExit();
         Host.Run(0.6f);
         Assert.False(activity);
-        Assert.Equal("05_Activity2Part1", Scenes.Active);
+        Assert.Equal("05_Activity2Part1_Hard", Scenes.Active);
     }
 
     [Fact]
@@ -146,9 +158,9 @@ public class Module2Tests
         Assert.True(Scenes.Shown(activity, "tickAnim"));
         Assert.True(Shown(activity, "LongLeftPath", 1));
         Host.Run(0.9f);
-        Assert.Equal("05_Activity2Part1", Scenes.Active);
+        Assert.Equal("05_Activity2Part1_Hard", Scenes.Active);
         Host.Run(0.2f);
-        Assert.Equal("09_Activity3Part1", Scenes.Active);
+        Assert.Equal("08_Module2SuccessScene", Scenes.Active);
 
         activity = Paths<Activity2Part3>();
         Host.Run(5f);
@@ -156,7 +168,7 @@ public class Module2Tests
         activity.OnBackgroundEnter();
         Host.Run(0.6f);
         Assert.False(activity);
-        Assert.Equal("05_Activity2Part1", Scenes.Active);
+        Assert.Equal("05_Activity2Part1_Hard", Scenes.Active);
     }
 
     [Fact]
@@ -164,12 +176,12 @@ public class Module2Tests
     {
         var buttons = new (System.Action<Module2SuccessScreen> press, string scene)[]
         {
-            (s => s.Home(), "03_HomeScreen"), (s => s.Next(), "10_Activity3Part2"),
-            (s => s.SuccessNext(), "09_Activity3Part1"), (s => s.Retry(), "02_InstructionVideoScene"),
+            (s => s.Home(), "03_HomeScreen"), (s => s.Next(), "09_Activity3Part1"),
+            (s => s.SuccessNext(), "09_Activity3Part1"), (s => s.Retry(), "05_Activity2Part1"),
         };
         foreach ((System.Action<Module2SuccessScreen> press, string scene) in buttons)
         {
-            Host.NewWorld("09_Activity3Part1");
+            Host.NewWorld("08_Module2SuccessScene");
             Scenes.Persistent();
             Cursor.lockState = CursorLockMode.Locked;
             Module2SuccessScreen success = Scenes.Make<Module2SuccessScreen>();

@@ -127,11 +127,14 @@ public class Module3Tests
     [Fact]
     public void J21_ClickingAllEightCirclesColoursThemThenTickSoundEndTextAndNextScene()
     {
-        ClickChangeColour colours = Scene<ClickChangeColour>("10_Activity3Part2");
-        for (int i = 1; i <= 7; i++) Call(colours, "ShowColour" + i);
+        ClickChangeColour colours = Scene<ClickChangeColour>("11_Activity3Switch1");
+        Assert.False(colours.audioData.isPlaying);
+        colours.ShowColour1();
+        Assert.True(colours.audioData.isPlaying);
+        for (int i = 2; i <= 7; i++) Call(colours, "ShowColour" + i);
         Host.Run(3f);
         Assert.False(Scenes.Shown(colours, "tickAnim"));
-        Assert.True(colours.audioData.isPlaying);
+        Assert.False(colours.correctAudio.isPlaying);
 
         colours.ShowColour8();
         Host.Frame();
@@ -146,9 +149,9 @@ public class Module3Tests
         Assert.False(Scenes.Shown(colours, "activity1"));
         Assert.False(Scenes.Shown(colours, "tickAnim"));
         Host.Run(2.9f);
-        Assert.Equal("10_Activity3Part2", Scenes.Active);
-        Host.Run(0.2f);
         Assert.Equal("11_Activity3Switch1", Scenes.Active);
+        Host.Run(0.2f);
+        Assert.Equal("12_Activity3Switch2", Scenes.Active);
     }
 
     [Fact]
@@ -179,7 +182,7 @@ public class Module3Tests
         Host.Run(2.5f);
         Assert.True(Scenes.Shown(colours, "endtext"));
         Host.Run(3.1f);
-        Assert.Equal("15_Module3SuccessSceneSwitch", Scenes.Active);
+        Assert.Equal("14_Activity3Dwell2", Scenes.Active);
     }
 
     /// <summary>Pops the circles as they appear (purple, then one every 5 s), the first `pops` of them.</summary>
@@ -199,7 +202,7 @@ public class Module3Tests
     [Fact]
     public void J23_ClickedCirclesScoreAndSixPassToTheSuccessScene()
     {
-        ClickPopCircle game = Scene<ClickPopCircle>("11_Activity3Switch1", arrays: 7);
+        ClickPopCircle game = Scene<ClickPopCircle>("12_Activity3Switch2", arrays: 7);
         TextMeshProUGUI score = Scenes.Get<TextMeshProUGUI>(game, "scoreText");
         int popped = 0;
         Pop(game, 6, (index, colour) =>
@@ -216,19 +219,19 @@ public class Module3Tests
         Host.Run(5f);
         Assert.Equal("15_Module3SuccessSceneSwitch", Scenes.Active);
 
-        game = Scene<ClickPopCircle>("11_Activity3Switch1", arrays: 7);
+        game = Scene<ClickPopCircle>("12_Activity3Switch2", arrays: 7);
         Pop(game, 5, (index, colour) => Call(game, colour + "CircleClicked"));
         Assert.True(Scenes.Shown(game, "failScreen"));
         Assert.False(Scenes.Shown(game, "passScreen"));
         Host.Run(5f);
-        Assert.Equal("11_Activity3Switch1", Scenes.Active);
+        Assert.Equal("12_Activity3Switch2", Scenes.Active);
         Assert.False(game);
     }
 
     [Fact]
     public void J24_DwelledCirclesScoreWithAShrinkingRingAndSixPassToTheDwellSuccessScene()
     {
-        DwellPopCircle game = Scene<DwellPopCircle>("13_Activity3Dwell1", arrays: 7);
+        DwellPopCircle game = Scene<DwellPopCircle>("14_Activity3Dwell2", arrays: 7);
         GameObject[] rings = All(game, "hoverEffect");
         Host.Run(3.05f);
         game.PurpleCircleEnter();
@@ -241,7 +244,7 @@ public class Module3Tests
         Assert.Equal("0", Scenes.Get<TextMeshProUGUI>(game, "scoreText").text);
         Assert.True(All(game, "bigCircles")[1].activeSelf);
 
-        game = Scene<DwellPopCircle>("13_Activity3Dwell1", arrays: 7);
+        game = Scene<DwellPopCircle>("14_Activity3Dwell2", arrays: 7);
         Pop(game, 6, (index, colour) =>
         {
             Call(game, colour + "CircleEnter");
@@ -254,7 +257,7 @@ public class Module3Tests
         Host.Run(5f);
         Assert.Equal("16_Module3SuccessSceneDwell", Scenes.Active);
 
-        Scene<DwellPopCircle>("16_Module3SuccessSceneDwell", arrays: 7).Back();
+        Scene<DwellPopCircle>("14_Activity3Dwell2", arrays: 7).Back();
         Host.Frame();
         Assert.Equal("13_Activity3Dwell1", Scenes.Active);
     }

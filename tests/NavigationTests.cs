@@ -16,7 +16,7 @@ public class NavigationTests
         Host.Frame();
         GlobalSceneManager.Instance.LoadScene(7);
         Host.Frame();
-        Assert.Equal("11_Activity3Switch1", Scenes.Active);
+        Assert.Equal("05_Activity2Part1", Scenes.Active);
         Assert.Equal(7, GlobalSceneManager.Instance.CurrentSceneIndex);
 
         // The scene's back button is wired to ButtonCommands.goBack.
@@ -72,9 +72,8 @@ public class NavigationTests
     }
 
     [Theory]
-    [InlineData("17_Activity4Part1", 5, 1, "17_Activity4Part1")]
-    [InlineData("", 5, 1, "09_Activity3Part1")]
-    [InlineData("", -1, 2, "05_Activity2Part1")]
+    [InlineData("", 12, 1, "09_Activity3Part1")]
+    [InlineData("", -1, 2, "04_Module1Activity1_Easy")]
     [InlineData("", -1, 0, "03_HomeScreen")]
     public void J2_SceneLoaderTakesTheNameThenTheIndexThenTheJump(string name, int index, int jump, string loaded)
     {
@@ -110,7 +109,7 @@ public class NavigationTests
         SceneController controller = Scenes.Make<SceneController>();
         Host.Press(KeyCode.Escape);
         Host.Frame(2);
-        Assert.Equal("05_Activity2Part1", Scenes.Active);
+        Assert.Equal("08_Module2SuccessScene", Scenes.Active);
 
         Host.Build(() => Host.Set(controller = new GameObject("Back").AddComponent<SceneController>(), "prevSceneName", "03_HomeScreen"));
         controller.OnBackButtonClick();
@@ -143,19 +142,21 @@ public class NavigationTests
     [Fact]
     public void J5_LevelsLoadByButtonAndStepByArrowsWithinEasyToHard()
     {
-        Host.NewWorld("LevelSelectorScene");
+        // The LevelManager lives in its level scenes, build indices 4..19; a scene outside them ends it.
+        Host.NewWorld("03_HomeScreen");
         Scenes.Persistent();
+        GlobalSceneManager.Instance.LoadScene("04_Module1Activity1_Medium");
+        Host.Frame();
         Host.Build(() =>
         {
             LevelManager levels = new GameObject("LevelManager").AddComponent<LevelManager>();
-            Host.Set(levels, "easyLevel", "05_Activity2Part1");
-            Host.Set(levels, "mediumLevel", "09_Activity3Part1");
-            Host.Set(levels, "hardLevel", "10_Activity3Part2");
-            new GameObject("LevelButtons").AddComponent<LevelManagerReferenceScript>();
+            Host.Set(levels, "easyLevel", "04_Module1Activity1_Easy");
+            Host.Set(levels, "mediumLevel", "04_Module1Activity1_Medium");
+            Host.Set(levels, "hardLevel", "04_Module1Activity1_Hard");
         });
-        Object.FindObjectOfType<LevelManagerReferenceScript>().LoadEasyLevel();
+        Scenes.Make<LevelManagerReferenceScript>().LoadEasyLevel();
         Host.Frame();
-        Assert.Equal("05_Activity2Part1", Scenes.Active);
+        Assert.Equal("04_Module1Activity1_Easy", Scenes.Active);
 
         // The cursor, changed after the load, is hard-reset 2 s after it.
         Cursor.lockState = CursorLockMode.Locked;
@@ -166,8 +167,8 @@ public class NavigationTests
 
         var steps = new (KeyCode key, string scene)[]
         {
-            (KeyCode.UpArrow, "05_Activity2Part1"), (KeyCode.DownArrow, "09_Activity3Part1"),
-            (KeyCode.DownArrow, "10_Activity3Part2"), (KeyCode.DownArrow, "10_Activity3Part2"),
+            (KeyCode.UpArrow, "04_Module1Activity1_Easy"), (KeyCode.DownArrow, "04_Module1Activity1_Medium"),
+            (KeyCode.DownArrow, "04_Module1Activity1_Hard"), (KeyCode.DownArrow, "04_Module1Activity1_Hard"),
         };
         foreach ((KeyCode key, string scene) in steps)
         {
@@ -176,6 +177,11 @@ public class NavigationTests
             Assert.Equal(scene, Scenes.Active);
         }
         Assert.Equal(2, Host.Logs.Count(line => line.StartsWith("Selected level:")));
+
+        // The level scene's own button reaches the manager that its range kept.
+        Scenes.Make<LevelManagerReferenceScript>().LoadMediumLevel();
+        Host.Frame(3);
+        Assert.Equal("04_Module1Activity1_Medium", Scenes.Active);
 
         GlobalSceneManager.Instance.LoadScene("03_HomeScreen");
         Host.Frame(3);

@@ -85,11 +85,11 @@ public class PauseTests
         EscapeMenu2 menu = Menu();
         var actions = new (System.Action act, string scene)[]
         {
-            (() => menu.ActionSkip(), "09_Activity3Part1"), (() => menu.ActionPrevious(), "05_Activity2Part1"),
+            (() => menu.ActionSkip(), "05_Activity2Part1_Easy"), (() => menu.ActionPrevious(), "05_Activity2Part1"),
             (() => menu.ActionHome(), "03_HomeScreen"), (() => menu.ActionLoadSceneByName("17_Activity4Part1"), "17_Activity4Part1"),
-            (() => menu.ActionLoadSceneById(7), "11_Activity3Switch1"), (() => menu.ActionLoadSceneByGap(-2), "09_Activity3Part1"),
-            (() => menu.ActionLoadSceneByName("Nowhere"), "09_Activity3Part1"), (() => menu.ActionLoadSceneById(20), "09_Activity3Part1"),
-            (() => menu.ActionPrevious(-6), "09_Activity3Part1"),
+            (() => menu.ActionLoadSceneById(7), "05_Activity2Part1"), (() => menu.ActionLoadSceneByGap(-2), "04_Module1Activity1_Medium"),
+            (() => menu.ActionLoadSceneByName("Nowhere"), "04_Module1Activity1_Medium"), (() => menu.ActionLoadSceneById(29), "04_Module1Activity1_Medium"),
+            (() => menu.ActionPrevious(-6), "04_Module1Activity1_Medium"),
         };
         foreach ((System.Action act, string scene) in actions)
         {
@@ -100,7 +100,7 @@ public class PauseTests
             Assert.Equal(1f, Time.timeScale);
         }
         Assert.Contains("Error: Scene name 'Nowhere' is not found in build settings.", Host.Logs);
-        Assert.Contains("Error: Scene index 20 is out of range.", Host.Logs);
+        Assert.Contains("Error: Scene index 29 is out of range.", Host.Logs);
         Assert.Contains("Warning: Cannot navigate to scene with index: -1", Host.Logs);
     }
 

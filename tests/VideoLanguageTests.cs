@@ -103,11 +103,8 @@ public class VideoLanguageTests
         TypingTitleScene title = null;
         Host.Build(() =>
         {
-            var screen = new GameObject("VideoPlayer");
-            VideoPlayer player = screen.AddComponent<VideoPlayer>();
-            player.clip = new VideoClip("Tutorial", 10);
-            controller = Scenes.Fill(Host.Set(screen.AddComponent<VideoPlayerController>(), "videoPlayer", player));
-            Scenes.Get<Button>(controller, "playBtn").gameObject.AddComponent<Image>();
+            controller = Scenes.Video();
+            VideoPlayer player = controller.videoPlayer;
             title = controller.TypingTitleScene = Scenes.Fill(new GameObject("Title").AddComponent<TypingTitleScene>());
             GameObject barObject = Scenes.Ui("Bar");
             barObject.AddComponent<Image>();
