@@ -92,6 +92,7 @@ public class Module4Tests
         speech.Back();
         Host.Frame();
         Assert.Equal("19_ClickKeyboard", Scenes.Active);
+        Assert.False(speech);
     }
 
     [Fact]
@@ -139,8 +140,8 @@ public class Module4Tests
         foreach ((Func<MonoBehaviour> make, string scene, string named) in screens)
         {
             MonoBehaviour success = make();
-            Assert.Equal(scene, Scenes.Active);
             Host.Run(4.1f);
+            Assert.Equal(scene, Scenes.Active);
             Assert.False(Scenes.Shown(success, "medalAnim"));
             Assert.True(Scenes.Shown(success, "successScreen"));
             Host.Press(KeyCode.Space);

@@ -120,8 +120,6 @@ namespace UnityEngine
 
         public static float Clamp01(float value) => Clamp(value, 0f, 1f);
 
-        public static float Max(float a, float b) => a > b ? a : b;
-
         public static float Max(params float[] values)
         {
             float max = values.Length > 0 ? values[0] : 0f;

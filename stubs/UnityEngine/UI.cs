@@ -151,11 +151,13 @@ namespace UnityEngine.UI
 
     public class InputField : Selectable, IPointerClickHandler
     {
-        public bool isFocused { get; private set; }
+        public void OnPointerClick(PointerEventData eventData)
+        {
+        }
 
-        public void OnPointerClick(PointerEventData eventData) => ActivateInputField();
-
-        public void ActivateInputField() => isFocused = true;
+        public void ActivateInputField()
+        {
+        }
     }
 
     public class Dropdown : Selectable, IPointerClickHandler
