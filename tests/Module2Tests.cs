@@ -23,6 +23,7 @@ public class Module2Tests
         Host.NewWorld("05_Activity2Part1_Easy");
         Scenes.Persistent();
         Activity2Part1 activity = null;
+        VideoPlayerController video = null;
         Host.Build(() =>
         {
             var menuUI = new GameObject("EscapeMenuUI");
@@ -30,7 +31,7 @@ public class Module2Tests
             var escape = new GameObject("Escape");
             Host.Set(escape.AddComponent<EscapeMenu2>(), "escapeMenuUI", menuUI);
             activity = Scenes.Fill(Host.Set(new GameObject("Activity").AddComponent<Activity2Part1>(), "escObj", escape));
-            Scenes.Video().Activity2Part1 = activity;
+            (video = Scenes.Video()).Activity2Part1 = activity;
         });
         Host.Frame();
         Assert.True(Scenes.Shown(activity, "firstText"));
@@ -50,7 +51,7 @@ public class Module2Tests
         // 3 s after the video plays, the press-any button is handed back.
         GameObject press = Scenes.Get<GameObject>(activity, "pressAnyBtn");
         press.SetActive(false);
-        Host.Click(Scenes.Get<Button>(Object.FindObjectOfType<VideoPlayerController>(), "mainPlayBtn").gameObject);
+        Host.Click(Scenes.Get<Button>(video, "mainPlayBtn").gameObject);
         Host.Run(2.9f);
         Assert.False(press.activeSelf);
         Host.Run(0.2f);
