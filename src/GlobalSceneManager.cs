@@ -183,6 +183,7 @@ public class GlobalSceneManager : MonoBehaviour
         }
 
         asyncOp.allowSceneActivation = true;
+        isLoadingScene = true;
         
         while (!asyncOp.isDone)
         {

@@ -35,11 +35,12 @@ public class LevelManager : MonoBehaviour
         }
         else
         {
+            // A duplicate does not subscribe: its OnDestroy would not unsubscribe it, because
+            // Instance is not it.
             Destroy(gameObject);
+            return;
         }
 
-        // Runs for duplicates too, before their Destroy takes effect; their OnDestroy does not
-        // unsubscribe because Instance is not them.
         SceneManager.sceneLoaded += OnSceneLoaded;
     }
 

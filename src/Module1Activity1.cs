@@ -236,11 +236,13 @@ public class Module1Activity1 : MonoBehaviour, IModuleActivity
                 arrow.SetActive(false);
             arrows[4].SetActive(true);
         }
-        // The center triggers stay off at the start of every attempt. They are re-enabled only
-        // after the far end of the lane has been reached, so the combined lanes can't be finished
-        // by touching the center first.
+        // The center and long-path triggers stay off at the start of every attempt. They are
+        // re-enabled only after an end of the lane has been reached, so the combined lanes can't
+        // be finished by touching the center or the far end first.
         centerTrigger[0].SetActive(false);
         centerTrigger[1].SetActive(false);
+        triggersForLongPath[0].SetActive(false);
+        triggersForLongPath[1].SetActive(false);
     }
     /// <summary>
     /// Each new lane starts with a fresh set of chances.
@@ -536,10 +538,9 @@ public class Module1Activity1 : MonoBehaviour, IModuleActivity
     }
     public void OnPath()
     {
-        // CancelInvoke with no arguments cancels every pending Invoke on this component. That
-        // includes the 5 second VisibleCursor countdown and any delayed WinScreen call, so
-        // re-entering the path stops whichever of them is still waiting.
-        CancelInvoke();
+        // Re-entering the path stops the 5 second VisibleCursor countdown; a delayed WinScreen call
+        // still runs.
+        CancelInvoke(nameof(VisibleCursor));
     }
     /// <summary>
     /// Each departure costs one chance. A retry only happens while at least one chance remains; at

@@ -502,9 +502,8 @@ public class Module1Activity1New : MonoBehaviour
 
     public void OnPath()
     {
-        // With no argument, every pending Invoke on this component is cancelled, including a
-        // scheduled VisibleCursor or WinScreen call.
-        CancelInvoke();
+        // Only a scheduled VisibleCursor is cancelled; a scheduled WinScreen call still runs.
+        CancelInvoke("VisibleCursor");
     }
 
     // when pointing off path, chances left is decreased

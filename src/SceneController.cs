@@ -44,14 +44,27 @@ public class SceneController : MonoBehaviour
         // If prevSceneName is provided, use it instead
         if (!string.IsNullOrEmpty(prevSceneName))
         {
-            // Assumes a GlobalSceneManager instance exists; unlike SceneLoader there is no
-            // fallback here.
-            GlobalSceneManager.Instance.LoadScene(prevSceneName);
+            // Like SceneLoader, a direct load stands in when there is no GlobalSceneManager.
+            if (GlobalSceneManager.Instance != null)
+            {
+                GlobalSceneManager.Instance.LoadScene(prevSceneName);
+            }
+            else
+            {
+                SceneManager.LoadScene(prevSceneName);
+            }
         }
         else
         {
             // Otherwise load by build index
-            GlobalSceneManager.Instance.LoadScene(prevSceneId);
+            if (GlobalSceneManager.Instance != null)
+            {
+                GlobalSceneManager.Instance.LoadScene(prevSceneId);
+            }
+            else
+            {
+                SceneManager.LoadScene(prevSceneId);
+            }
         }
     }
 }

@@ -558,7 +558,7 @@ public class SelfDwellClicker : MonoBehaviour, IPointerEnterHandler, IPointerExi
         gameObject.SendMessage("OnMouseUp", SendMessageOptions.DontRequireReceiver);
         gameObject.SendMessage("OnMouseUpAsButton", SendMessageOptions.DontRequireReceiver);
 
-        // Call parameterless click and mouse methods on the other components
+        // Call parameterless click methods on the other components
         foreach (MonoBehaviour behaviour in GetComponents<MonoBehaviour>())
         {
             // Skipping this component avoids recursing into its own handlers such as OnMouseEnter.
@@ -568,9 +568,8 @@ public class SelfDwellClicker : MonoBehaviour, IPointerEnterHandler, IPointerExi
             foreach (MethodInfo method in methods)
             {
                 // Matches by substring, so every parameterless instance method whose name contains
-                // Click or OnMouse runs, including OnMouseDown already sent above, which therefore
-                // runs twice.
-                if (method.Name.Contains("Click") || method.Name.Contains("OnMouse"))
+                // Click runs; the mouse messages were sent above.
+                if (method.Name.Contains("Click"))
                 {
                     if (method.GetParameters().Length == 0)
                     {
@@ -592,9 +591,11 @@ public class SelfDwellClicker : MonoBehaviour, IPointerEnterHandler, IPointerExi
     private void OnDisable()
     {
         // Clears the dwell state and hides the feedback so a re-enabled component starts fresh.
+        // Disabling stops the cooldown coroutine, so the cooldown ends here too.
         if (isDwelling)
         {
             CancelDwell();
         }
+        isCoolingDown = false;
     }
 }

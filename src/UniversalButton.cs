@@ -107,6 +107,9 @@ public class UniversalButton : MonoBehaviour, IPointerEnterHandler, IPointerExit
     public void OnPointerClick(PointerEventData eventData)
     {
         ActivateButton();
+        // The click counts as this entry's activation, so the dwell does not fire it again.
+        dwellTimer = 0f;
+        isPointerOver = false;
     }
 
     /// <summary>

@@ -96,10 +96,10 @@ public class VideoProgressBar : MonoBehaviour, IDragHandler, IPointerDownHandler
 
     void TrySkip(PointerEventData eventData)
     {
-        RectTransformUtility.ScreenPointToLocalPointInRectangle(progress.rectTransform, eventData.position, null, out Vector2 localPoint);
-        // The offset is measured from the rect's position. With a left-edge pivot and a width of
-        // 400, a point 100 units to the right gives 0.25.
-        float value = eventData.position.x - progress.rectTransform.position.x;
+        RectTransformUtility.ScreenPointToLocalPointInRectangle(progress.rectTransform, eventData.position, eventData.pressEventCamera, out Vector2 localPoint);
+        // The offset is measured in the rect's own units from its left edge. With a width of 400,
+        // a point 100 units right of that edge gives 0.25.
+        float value = localPoint.x - progress.rectTransform.rect.xMin;
         float width = progress.rectTransform.rect.width;
         float clampValue = Mathf.Clamp(value, 0f, width);
         float percent = clampValue / width;

@@ -31,7 +31,10 @@ public class Module1Tests
         foreach (string trigger in triggers) activity.GetType().GetMethod(trigger).Invoke(activity, null);
     }
 
-    /// <summary>Wins the six lanes in order; each next lane shows 3 s after its win popup.</summary>
+    /// <summary>
+    /// Wins the six lanes in order; each next lane shows 3 s after its win popup, though the cursor
+    /// touches the path again meanwhile.
+    /// </summary>
     private static void WinTheCourse(object activity)
     {
         var course = new (string lane, string[] triggers)[]
@@ -46,7 +49,9 @@ public class Module1Tests
             Assert.True(Scenes.Shown(activity, lane), lane);
             Trigger(activity, triggers);
             Assert.True(Scenes.Shown(activity, "winPopWindow"));
-            Host.Run(2.9f);
+            Host.Run(1f);
+            Trigger(activity, "OnPath");
+            Host.Run(1.9f);
             Assert.True(Scenes.Shown(activity, lane), lane);
             Host.Run(0.2f);
         }

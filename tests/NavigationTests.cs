@@ -13,6 +13,7 @@ public class NavigationTests
         Host.NewWorld();
         Scenes.Persistent();
         GlobalSceneManager.Instance.LoadScene("03_HomeScreen");
+        GlobalSceneManager.Instance.LoadScene("03_HomeScreen");
         Host.Frame();
         GlobalSceneManager.Instance.LoadScene(7);
         Host.Frame();
@@ -30,6 +31,8 @@ public class NavigationTests
         ButtonCommands.goBack();
         Host.Frame();
         Assert.Equal("01_StartScene", Scenes.Active);
+        ButtonCommands.goBack();
+        Assert.Contains("No previous scene available for back navigation.", Host.Logs);
     }
 
     [Fact]
@@ -122,6 +125,13 @@ public class NavigationTests
         controller.OnBackButtonClick();
         Host.Frame();
         Assert.Equal("01_StartScene", Scenes.Active);
+
+        // A scene started with no GlobalSceneManager loads it directly.
+        Host.NewWorld("09_Activity3Part1");
+        Scenes.Make<SceneController>();
+        Host.Press(KeyCode.Escape);
+        Host.Frame(2);
+        Assert.Equal("08_Module2SuccessScene", Scenes.Active);
     }
 
     [Fact]
@@ -182,10 +192,13 @@ public class NavigationTests
         Scenes.Make<LevelManagerReferenceScript>().LoadMediumLevel();
         Host.Frame(3);
         Assert.Equal("04_Module1Activity1_Medium", Scenes.Active);
+        Scenes.Make<LevelManager>();
+        Host.Frame();
 
         GlobalSceneManager.Instance.LoadScene("03_HomeScreen");
         Host.Frame(3);
         Assert.False(LevelManager.Instance);
+        Assert.DoesNotContain(Host.Logs, line => line.StartsWith("Error"));
     }
 
     [Fact]

@@ -12,9 +12,12 @@ public class PointerTests
     {
         public int mouseDowns;
         public int mouseUpsAsButton;
+        public int mouseExits;
         public int clicks;
 
         private void OnMouseDown() => mouseDowns++;
+
+        private void OnMouseExit() => mouseExits++;
 
         private void OnMouseUpAsButton() => mouseUpsAsButton++;
 
@@ -50,10 +53,15 @@ public class PointerTests
         Assert.Equal(2, activations);
         Host.Run(2f);
         Assert.Equal(2, activations);
+        Host.Exit(button.gameObject);
+        Host.Enter(button.gameObject);
+        Host.Click(button.gameObject);
+        Host.Run(1.05f);
+        Assert.Equal(3, activations);
 
         Host.Press(KeyCode.Return);
         Host.Frame(2);
-        Assert.Equal(3, activations);
+        Assert.Equal(4, activations);
     }
 
     private static SelfDwellClicker Dweller(GameObject target)
@@ -105,6 +113,17 @@ public class PointerTests
         Host.Run(1.5f);
         Assert.Equal(1, clicks);
         Assert.Equal(2, begun);
+
+        // Hidden and shown again during a cooldown, it still dwells afterwards.
+        Host.Exit(go);
+        Host.Enter(go);
+        Host.Run(1.05f);
+        go.SetActive(false);
+        go.SetActive(true);
+        Host.Run(1.5f);
+        Host.Enter(go);
+        Host.Run(1.05f);
+        Assert.Equal(3, clicks);
     }
 
     [Fact]
@@ -128,8 +147,9 @@ public class PointerTests
         Host.Run(1.05f);
         Assert.True(toggle.isOn);
         Assert.Equal(5f, slider.value);
-        Assert.Equal(2, target.mouseDowns);
-        Assert.Equal(2, target.mouseUpsAsButton);
+        Assert.Equal(1, target.mouseDowns);
+        Assert.Equal(1, target.mouseUpsAsButton);
+        Assert.Equal(0, target.mouseExits);
         Assert.Equal(1, target.clicks);
     }
 

@@ -134,10 +134,11 @@ public class VideoLanguageTests
         Assert.False(video.isPlaying);
         Assert.Equal("playImage", play.sprite.name);
 
+        // The centred bar spans -100..300 on the screen.
         Host.MoveMouse(200f, 50f);
         Host.Down(bar.gameObject);
-        Assert.Equal(75, video.frame);
-        Host.Drag(bar.gameObject, 480f, 50f);
+        Assert.Equal(225, video.frame);
+        Host.Drag(bar.gameObject, 280f, 50f);
         Assert.Equal(285, video.frame);
 
         press.SetActive(false);

@@ -74,6 +74,8 @@ namespace UnityEngine.EventSystems
         public GameObject pointerPress { get; set; }
 
         public Vector2 position { get; set; }
+
+        public Camera pressEventCamera { get; set; }
     }
 
     public class EventSystem : MonoBehaviour

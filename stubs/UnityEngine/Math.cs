@@ -88,6 +88,7 @@ namespace UnityEngine
     public struct Rect
     {
         public float width;
+        public float xMin;
     }
 
     public struct Bounds

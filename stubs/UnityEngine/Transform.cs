@@ -62,7 +62,7 @@ namespace UnityEngine
 
         public Vector2 sizeDelta { get; set; } = new Vector2(100f, 100f);
 
-        public Rect rect => new Rect { width = sizeDelta.x };
+        public Rect rect => new Rect { width = sizeDelta.x, xMin = -pivot.x * sizeDelta.x };
 
         // Adding a RectTransform to an object takes the place of its Transform.
         internal static RectTransform Replace(Transform old)
