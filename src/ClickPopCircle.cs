@@ -106,6 +106,7 @@ public class ClickPopCircle : MonoBehaviour
 
     public void PassOrFail()
     {
+        timeStart = false;
         // The two checks cover every score: 6 or more passes, 5 or fewer fails. A clicked circle
         // is hidden, so the top score is 7 and a pass needs six of the seven.
         if (score > 5)

@@ -182,6 +182,7 @@ public class DwellPopCircle : MonoBehaviour
     }
     public void PassOrFail ()
     {
+        timeStart = false;
         // Seven circles give at most 7 points, so a pass needs 6 or 7. The two conditions cover
         // every score, so exactly one screen appears.
         if(score > 5)

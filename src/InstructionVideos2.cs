@@ -30,7 +30,7 @@ public class InstructionVideos2 : MonoBehaviour
     
     /// <summary>
     /// one to four mark which videos closeVid may close right now. They are set on opening, cleared
-    /// on leaving the background, and restored from p1 to p4 on entering it.
+    /// on leaving the background, and restored from p1 to p4 on entering it for videos still showing.
     /// </summary>
     private bool one = false;
     private bool two = false;
@@ -87,8 +87,8 @@ public class InstructionVideos2 : MonoBehaviour
     // Für Videos öffnen und schließen drücken // animator bool declaration.
     public void closeVid() //when video is closed
     {
-        // Every flag that is true triggers its own close. After OnBgEnter, that includes all
-        // videos opened before, not only the current one.
+        // Every flag that is true triggers its own close. After OnBgEnter, that is each opened
+        // video still showing.
         if(one == true)
         {
             video1.GetComponent<Animator>().SetBool("video1AnimClose", true);
@@ -232,11 +232,11 @@ public class InstructionVideos2 : MonoBehaviour
 /*OnEnter and OnExit methods for background and boundaries... declared those methods for editorial reasons in the hierarchy*/
     public void OnBgEnter()
     {
-        // Only videos opened at least once become closable.
-        one = p1;
-        two = p2;
-        three = p3;
-        four = p4;
+        // Only a video that was opened and still shows becomes closable.
+        one = p1 && video1.activeSelf;
+        two = p2 && video2.activeSelf;
+        three = p3 && video3.activeSelf;
+        four = p4 && video4.activeSelf;
 
     }
     public void OnBgExit()
