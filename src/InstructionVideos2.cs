@@ -30,7 +30,8 @@ public class InstructionVideos2 : MonoBehaviour
     
     /// <summary>
     /// one to four mark which videos closeVid may close right now. They are set on opening, cleared
-    /// on leaving the background, and restored from p1 to p4 on entering it for videos still showing.
+    /// on leaving the background, and restored from p1 to p4 on entering it, for videos still
+    /// showing.
     /// </summary>
     private bool one = false;
     private bool two = false;
