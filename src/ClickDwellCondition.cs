@@ -136,7 +136,7 @@ public class ClickDwellCondition : MonoBehaviour
 
     public void FullDwell()      //Settrue of fullDwell Bool
     {
-        fullDwell = true;;
+        fullDwell = true;
     }
 
     //Other Methods

@@ -115,7 +115,6 @@ public class EscapeMenu2 : MonoBehaviour
             Time.timeScale = isMenuActive ? 0 : 1;
         }
 
-        int currentSceneIndex = globalSceneManagerInstance.CurrentSceneIndex;
         // Closing the menu always reloads the current scene through ActionRetry, so resuming
         // restarts the activity.
         if (!isMenuActive)

@@ -120,7 +120,7 @@ public class SpeechToTextAzure : MonoBehaviour
             string newMessage = string.Empty;
             if (result.Reason == ResultReason.RecognizedSpeech)
             {
-                newMessage = result.Text.ToString().Remove(Math.Max(result.Text.Length - 1, 0)).ToUpper();
+                newMessage = result.Text.Remove(Math.Max(result.Text.Length - 1, 0)).ToUpper();
                 Debug.Log($"ButtonClick: Recognized speech text: {newMessage}");
 
                 // An exact comparison: extra words or inner punctuation such as commas count as a

@@ -178,7 +178,7 @@ public class SpeechToTextDwell : MonoBehaviour
             string newMessage = string.Empty;
             if (result.Reason == ResultReason.RecognizedSpeech)
             {
-                newMessage = result.Text.ToString().Remove(Math.Max(result.Text.Length - 1, 0)).ToUpper();
+                newMessage = result.Text.Remove(Math.Max(result.Text.Length - 1, 0)).ToUpper();
                 Debug.Log($"ButtonClick: Recognized text (after formatting): {newMessage}");
 
 
