@@ -4,12 +4,12 @@ using TMPro;
 public class ChancesLeft : MonoBehaviour
 {
     /// <summary>
-    /// x counts remaining chances down from this value and is held at 0 once used up; i is only
-    /// reset, never increased, in this class.
+    /// chancesRemaining counts remaining chances down from this value and is held at 0 once used
+    /// up; i is only reset, never increased, in this class.
     /// </summary>
     private const int CHANCES_MAX = 10;
     private int i = 0;
-    private int x = CHANCES_MAX;
+    private int chancesRemaining = CHANCES_MAX;
 
     [SerializeField] private GameObject[] chances;
     [SerializeField] private TMP_Text chancesLeftText;
@@ -20,7 +20,7 @@ public class ChancesLeft : MonoBehaviour
         // The object starts hidden and is only shown by ShowChancesLeft, although its text already
         // holds the full count.
         gameObject.SetActive(false);
-        UpdateText(x);
+        UpdateText(chancesRemaining);
     }
 
     private void UpdateText(int newText)
@@ -54,16 +54,16 @@ public class ChancesLeft : MonoBehaviour
 
     public void ResetChances()
     {
-        x = CHANCES_MAX;
-        UpdateText(x);
+        chancesRemaining = CHANCES_MAX;
+        UpdateText(chancesRemaining);
     }
 
     public void DecreaseChances()
     {
-        x--;
+        chancesRemaining--;
 
         // Check prev chance count
-        if (x <= 0)
+        if (chancesRemaining <= 0)
         {
             // Open escape menu when chances are depleted
             if (escapeMenu != null)
@@ -71,10 +71,10 @@ public class ChancesLeft : MonoBehaviour
                 escapeMenu.ToggleEscapeMenuGameOver(true);
                 HandleCursorVisibility(true);
             }
-            x = 0; // Ensure chance count doesn't go below 0
+            chancesRemaining = 0; // Ensure chance count doesn't go below 0
         }
 
-        UpdateText(x); // Update display regardless
+        UpdateText(chancesRemaining); // Update display regardless
     }
 
     private void HandleCursorVisibility(bool isVisible)
@@ -92,7 +92,7 @@ public class ChancesLeft : MonoBehaviour
 
     public int ReturnX()
     {
-        return x;
+        return chancesRemaining;
     }
 
     public int ReturnI()
@@ -107,8 +107,8 @@ public class ChancesLeft : MonoBehaviour
         {
             escapeMenu.ToggleEscapeMenuGameOver(false);
         }
-        // Closing the fail window turns every chance indicator back on but leaves x unchanged;
-        // ResetChances restores the count.
+        // Closing the fail window turns every chance indicator back on but leaves chancesRemaining
+        // unchanged; ResetChances restores the count.
         i = 0;
 
         // Reset chance indicators for visual feedback

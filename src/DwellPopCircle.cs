@@ -17,7 +17,7 @@ public class DwellPopCircle : MonoBehaviour
     /// The hover ring shrinks by 0.8 per second on x and y. Starting from a scale of 1, the ring is
     /// at 0.2 when the one-second dwell completes.
     /// </summary>
-    Vector3 a = new Vector3(0.8f,0.8f,0);
+    Vector3 shrinkSpeed = new Vector3(0.8f,0.8f,0);
     /// <summary>
     /// Shrinking stops once x is below zero. The check comes before the subtraction, so the last
     /// step can take x a little under zero.
@@ -82,7 +82,7 @@ public class DwellPopCircle : MonoBehaviour
             if(hoverEffect[0].GetComponent<RectTransform>().localScale.x >= limit.x)
             {
                 RectTransform hoverScale = hoverEffect[0].GetComponent<RectTransform>();
-                hoverScale.localScale -= a * Time.deltaTime;
+                hoverScale.localScale -= shrinkSpeed * Time.deltaTime;
             }
         }
         if(two)
@@ -91,7 +91,7 @@ public class DwellPopCircle : MonoBehaviour
             if(hoverEffect[1].GetComponent<RectTransform>().localScale.x >= limit.x)
             {
                 RectTransform hoverScale = hoverEffect[1].GetComponent<RectTransform>();
-                hoverScale.localScale -= a * Time.deltaTime;
+                hoverScale.localScale -= shrinkSpeed * Time.deltaTime;
             }
         }
         if(three)
@@ -100,7 +100,7 @@ public class DwellPopCircle : MonoBehaviour
             if(hoverEffect[2].GetComponent<RectTransform>().localScale.x >= limit.x)
             {
                 RectTransform hoverScale = hoverEffect[2].GetComponent<RectTransform>();
-                hoverScale.localScale -= a * Time.deltaTime;
+                hoverScale.localScale -= shrinkSpeed * Time.deltaTime;
             }
         }
         if(four)
@@ -109,7 +109,7 @@ public class DwellPopCircle : MonoBehaviour
             if(hoverEffect[3].GetComponent<RectTransform>().localScale.x >= limit.x)
             {
                 RectTransform hoverScale = hoverEffect[3].GetComponent<RectTransform>();
-                hoverScale.localScale -= a * Time.deltaTime;
+                hoverScale.localScale -= shrinkSpeed * Time.deltaTime;
             }
         }
         if(five)
@@ -118,7 +118,7 @@ public class DwellPopCircle : MonoBehaviour
             if(hoverEffect[4].GetComponent<RectTransform>().localScale.x >= limit.x)
             {
                 RectTransform hoverScale = hoverEffect[4].GetComponent<RectTransform>();
-                hoverScale.localScale -= a * Time.deltaTime;
+                hoverScale.localScale -= shrinkSpeed * Time.deltaTime;
             }
         }
         if(six)
@@ -127,7 +127,7 @@ public class DwellPopCircle : MonoBehaviour
             if(hoverEffect[5].GetComponent<RectTransform>().localScale.x >= limit.x)
             {
                 RectTransform hoverScale = hoverEffect[5].GetComponent<RectTransform>();
-                hoverScale.localScale -= a * Time.deltaTime;
+                hoverScale.localScale -= shrinkSpeed * Time.deltaTime;
             }
         }
         if(seven)
@@ -136,7 +136,7 @@ public class DwellPopCircle : MonoBehaviour
             if(hoverEffect[6].GetComponent<RectTransform>().localScale.x >= limit.x)
             {
                 RectTransform hoverScale = hoverEffect[6].GetComponent<RectTransform>();
-                hoverScale.localScale -= a * Time.deltaTime;
+                hoverScale.localScale -= shrinkSpeed * Time.deltaTime;
             }
         }
     }

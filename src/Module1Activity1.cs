@@ -392,8 +392,8 @@ public class Module1Activity1 : MonoBehaviour, IModuleActivity
     /// next scene. Any index outside 0..6 goes to the home screen, so PreviousScreen on lane 0 (0 -
     /// 1 = -1) or NextScreen past the last lane exits the module.
     /// </summary>
-    void SwtichScreen(int x) {
-        switch(x) {
+    void SwitchScreen(int level) {
+        switch(level) {
             case 0:
                 WinScreen0();
                 break;
@@ -430,11 +430,11 @@ public class Module1Activity1 : MonoBehaviour, IModuleActivity
     }
     public void NextScreen() {
         NextActivity();
-        SwtichScreen(currentLevel+1);
+        SwitchScreen(currentLevel+1);
     }
     public void PreviousScreen() {
         NextActivity();
-        SwtichScreen(currentLevel-1);
+        SwitchScreen(currentLevel-1);
     }
     /// <summary>
     /// Lane order: left, right, left-right, top, bottom, top-bottom, then the next scene. Each
