@@ -87,10 +87,9 @@ public class ChancesLeftNew : MonoBehaviour
     /// </summary>
     private void UpdateChancesUI()
     {
-        int remainingChances = retriesLeft;
-        if (remainingChances < chances.Length && chances[remainingChances] != null)
+        if (retriesLeft < chances.Length && chances[retriesLeft] != null)
         {
-            chances[remainingChances].SetActive(false);
+            chances[retriesLeft].SetActive(false);
         }
     }
 

@@ -58,8 +58,7 @@ public class ClickPopCircle : MonoBehaviour
         {
             timer -= Time.deltaTime;
             // The cast truncates, so 34.9 shows as 34.
-            int tm = (int)timer;
-            time.text = tm.ToString();
+            time.text = ((int)timer).ToString();
         }
         
     }

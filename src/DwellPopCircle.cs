@@ -71,8 +71,7 @@ public class DwellPopCircle : MonoBehaviour
         {
             timer -= Time.deltaTime;
             // The cast truncates toward zero, so 4.7 s shows as 4.
-            int i = (int) timer;
-            time.text = i.ToString();
+            time.text = ((int)timer).ToString();
         }
 
         // While a circle is hovered, its ring shrinks each frame as a sign of dwell progress.
